@@ -5,7 +5,7 @@ namespace Auswertung2019
     /// <summary>
     /// Application class for this namespace; startup and the main window are wired in XAML.
     /// </summary>
-    public class App : Application
+    public partial class App : Application
     {
     }
 }

@@ -59,13 +59,13 @@ namespace Auswertung2019
 
         /// <summary>
         /// Scales each contest total to percent of that contest's best, e.g. max 80 and own 60 give
-        /// 100 / 80 * 60 = 75. A max of 0 gives 100 / 0 = positive infinity, and infinity times a
-        /// score of 0 is NaN.
+        /// 100 / 80 * 60 = 75. A max of 0 means that nobody of the class has points in that
+        /// contest, so the value there stays 0.
         /// </summary>
         public void normalisiereGesamtergebnisTW(double maxTW1, double maxTW2)
         {
-            this.GesamtErgebnisTW1 = 100 / maxTW1 * this.GesamtErgebnisTW1;
-            this.GesamtErgebnisTW2 = 100 / maxTW2 * this.GesamtErgebnisTW2;
+            this.GesamtErgebnisTW1 = maxTW1 == 0 ? 0 : 100 / maxTW1 * this.GesamtErgebnisTW1;
+            this.GesamtErgebnisTW2 = maxTW2 == 0 ? 0 : 100 / maxTW2 * this.GesamtErgebnisTW2;
         }
 
         /// <summary>
@@ -247,14 +247,11 @@ namespace Auswertung2019
             print();
         }
 
-        /// <summary>
-        /// The dialog result is not checked, so printing goes ahead even when the dialog is
-        /// cancelled.
-        /// </summary>
         private void print(System.Windows.Media.Visual v = null)
         {
             PrintDialog printDIalg = new PrintDialog();
-            printDIalg.ShowDialog();
+            if (printDIalg.ShowDialog() != true)
+                return;
 
             // Only the result list is printed, in landscape; the title takes its year from the
             // first partial contest.
@@ -266,8 +263,8 @@ namespace Auswertung2019
         }
 
         /// <summary>
-        /// Returns null when the file dialog is cancelled. Errors while reading or deserialising
-        /// are not caught here and pass to the caller.
+        /// Returns null when the file dialog is cancelled or when reading or deserialising the
+        /// chosen file fails.
         /// </summary>
         private Wettbewerb laden()
         {
@@ -283,10 +280,18 @@ namespace Auswertung2019
                 // by WettbewerbBinder.
                 txFormatter.Binder = new WettbewerbBinder();
 
-                using (Stream strIn = new FileStream(filename, FileMode.Open, FileAccess.Read))
+                try
                 {
-                    // The cast throws if the file holds a different root type.
-                    wettbewerb = (Wettbewerb)txFormatter.Deserialize(strIn);
+                    using (Stream strIn = new FileStream(filename, FileMode.Open, FileAccess.Read))
+                    {
+                        // The cast throws if the file holds a different root type, which ends in
+                        // null like every other failure to read the file.
+                        wettbewerb = (Wettbewerb)txFormatter.Deserialize(strIn);
+                    }
+                }
+                catch (Exception)
+                {
+                    return null;
                 }
             }
 
@@ -454,7 +459,7 @@ namespace Auswertung2019
         private void gesamtergebnisseNormalisieren(List<TeilnehmerDM> teilnehmerliste)
         {
             // Starting at 0 means negative totals never become the maximum; if every total is 0,
-            // the division by zero applies as in normalisiereGesamtergebnisTW.
+            // normalisiereGesamtergebnisTW leaves that contest at 0.
             double maxTW1 = 0;
             double maxTW2 = 0;
 
