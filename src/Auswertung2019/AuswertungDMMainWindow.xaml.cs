@@ -315,6 +315,9 @@ namespace Auswertung2019
             List<TeilnehmerDM> teilnehmerF4H = teilnehmerErstellen(this.teilwettbewerb1.TnF4H, this.teilwettbewerb2.TnF4H);
             List<TeilnehmerDM> teilnehmerEinsteiger = teilnehmerErstellen(this.teilwettbewerb1.TnEinsteiger, this.teilwettbewerb2.TnEinsteiger);
             gesamtergebnisseNormalisieren(teilnehmerF4C);
+            gesamtergebnisseNormalisieren(teilnehmerF4G);
+            gesamtergebnisseNormalisieren(teilnehmerF4H);
+            gesamtergebnisseNormalisieren(teilnehmerEinsteiger);
 
             TextBlock titel = new TextBlock();
             titel.FontSize = 24;
