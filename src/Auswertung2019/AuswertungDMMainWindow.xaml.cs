@@ -274,7 +274,6 @@ namespace Auswertung2019
 
             if (op.ShowDialog() == true)
             {
-                string filename = op.FileName;
                 BinaryFormatter txFormatter = new BinaryFormatter();
                 // The binder limits the object graph the file may describe to the types accepted
                 // by WettbewerbBinder.
@@ -282,7 +281,7 @@ namespace Auswertung2019
 
                 try
                 {
-                    using (Stream strIn = new FileStream(filename, FileMode.Open, FileAccess.Read))
+                    using (Stream strIn = new FileStream(op.FileName, FileMode.Open, FileAccess.Read))
                     {
                         // The cast throws if the file holds a different root type, which ends in
                         // null like every other failure to read the file.
@@ -381,8 +380,7 @@ namespace Auswertung2019
             // simply draws nothing.
             if (teilnehmerF4C.Count != 0)
             {
-                string titelF4C = "Ergebnisse der Klasse F4C";
-                ergebnislisteUeberschriftSchreiben(titelF4C, height, posY);
+                ergebnislisteUeberschriftSchreiben("Ergebnisse der Klasse F4C", height, posY);
 
                 // Rows start 70 units below the heading top, and each row then adds 15 to posY.
                 posY = posY + 70;
@@ -402,8 +400,7 @@ namespace Auswertung2019
 
             if (teilnehmerF4G.Count != 0)
             {
-                string titelF4G = "Ergebnisse der Klasse F4G";
-                ergebnislisteUeberschriftSchreiben(titelF4G, height, posY);
+                ergebnislisteUeberschriftSchreiben("Ergebnisse der Klasse F4G", height, posY);
 
                 posY = posY + 70 + 8;
                 height = height + 30 + 20 + 30 + 11;
@@ -420,8 +417,7 @@ namespace Auswertung2019
 
             if (teilnehmerF4H.Count != 0)
             {
-                string titelF4H = "Ergebnisse der Klasse F4H";
-                ergebnislisteUeberschriftSchreiben(titelF4H, height, posY);
+                ergebnislisteUeberschriftSchreiben("Ergebnisse der Klasse F4H", height, posY);
 
                 posY = posY + 70 + 8;
                 height = height + 30 + 20 + 30 + 11;
@@ -438,8 +434,7 @@ namespace Auswertung2019
 
             if (teilnehmerEinsteiger.Count != 0)
             {
-                string titelEinsteiger = "Ergebnisse der Klasse Einsteiger";
-                ergebnislisteUeberschriftSchreiben(titelEinsteiger, height, posY);
+                ergebnislisteUeberschriftSchreiben("Ergebnisse der Klasse Einsteiger", height, posY);
 
                 posY = posY + 70 + 8;
                 height = height + 30 + 20 + 30 + 11;
@@ -767,19 +762,19 @@ namespace Auswertung2019
 
             Canvas.SetLeft(tb2, 60);
             Canvas.SetTop(tb2, posY);
-            tb2.Text = Convert.ToString(t.Vorname);
+            tb2.Text = t.Vorname;
 
             TextBlock tb3 = new TextBlock();
 
             Canvas.SetLeft(tb3, 210);
             Canvas.SetTop(tb3, posY);
-            tb3.Text = Convert.ToString(t.Nachname);
+            tb3.Text = t.Nachname;
 
             TextBlock tb4 = new TextBlock();
 
             Canvas.SetLeft(tb4, 360);
             Canvas.SetTop(tb4, posY);
-            tb4.Text = Convert.ToString(t.Modell);
+            tb4.Text = t.Modell;
 
             TextBlock tb5 = new TextBlock();
 
