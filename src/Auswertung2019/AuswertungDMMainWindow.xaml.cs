@@ -249,16 +249,16 @@ namespace Auswertung2019
 
         private void print(System.Windows.Media.Visual v = null)
         {
-            PrintDialog printDIalg = new PrintDialog();
-            if (printDIalg.ShowDialog() != true)
+            PrintDialog printDialog = new PrintDialog();
+            if (printDialog.ShowDialog() != true)
                 return;
 
             // Only the result list is printed, in landscape; the title takes its year from the
             // first partial contest.
             if (AuswertungPanel.IsVisible)
             {
-                printDIalg.PrintTicket.PageOrientation = PageOrientation.Landscape;
-                printDIalg.PrintVisual(AuswertungPanel, "Ergebnisse der deutschen Meisterschaft " + teilwettbewerb1.Jahr);
+                printDialog.PrintTicket.PageOrientation = PageOrientation.Landscape;
+                printDialog.PrintVisual(AuswertungPanel, "Ergebnisse der deutschen Meisterschaft " + teilwettbewerb1.Jahr);
             }
         }
 
